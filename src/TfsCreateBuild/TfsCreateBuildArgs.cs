@@ -13,7 +13,7 @@ namespace TfsCreateBuild
 		/// Name of the build definition the build is recorded under; GetDefinition creates it when
 		/// the team project has no definition of that name.
 		/// </summary>
-		[ConsoleLibrary.Parameter("Name of the target Team project.", ValueName = "<name>", Required = true)]
+		[ConsoleLibrary.Parameter("Name of the build definition.", ValueName = "<name>", Required = true)]
 		public string BuildDefinition;
 
 		[ConsoleLibrary.Parameter("Build Number to be used for the new build.", ValueName = "<name>", Required = true)]
