@@ -65,8 +65,10 @@ namespace BaseLibrary
         {
             try
             {
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(this.RegistryKey, false);
-                return rk == null ? false : Convert.ToString(rk.GetValue(REG_NAME)).Equals(AgreementHash);
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(this.RegistryKey, false))
+                {
+                    return rk == null ? false : Convert.ToString(rk.GetValue(REG_NAME)).Equals(AgreementHash);
+                }
             }
             catch
             {
@@ -78,7 +80,10 @@ namespace BaseLibrary
         {
             // Opens or creates the key and overwrites any earlier hash. Registry errors are not
             // caught here.
-            Registry.CurrentUser.CreateSubKey(this.RegistryKey).SetValue(REG_NAME, AgreementHash, RegistryValueKind.String);
+            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(this.RegistryKey))
+            {
+                rk.SetValue(REG_NAME, AgreementHash, RegistryValueKind.String);
+            }
         }
 
 
