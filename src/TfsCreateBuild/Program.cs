@@ -145,7 +145,7 @@ namespace TfsCreateBuild
 
 			if (associatedWorkitemIDs != null)
 			{
-				WorkItemStore workItem = collection.GetService<WorkItemStore>();
+				WorkItemStore workItemStore = collection.GetService<WorkItemStore>();
 
 				// add associated work items
 				var associatedWorkItems = new System.Collections.Generic.List<WorkItem>();
@@ -153,7 +153,7 @@ namespace TfsCreateBuild
 				foreach (var id in associatedWorkitemIDs)
 				{
 					// A failed lookup ends the run before Save, so none of the links are stored.
-					associatedWorkItems.Add(workItem.GetWorkItem(id));
+					associatedWorkItems.Add(workItemStore.GetWorkItem(id));
 				}
 
 				InformationNodeConverters.AddAssociatedWorkItems(buildProjectNode.Node.Children, associatedWorkItems.ToArray());
