@@ -52,7 +52,7 @@ namespace BaseLibrary
 		public static bool Show(string agreementText)
 		{
 			// With a null owner, the dialog is shown without a parent window.
-			return Show((IWin32Window)null, agreementText);
+			return Show(null, agreementText);
 		}
 
 
@@ -87,7 +87,7 @@ namespace BaseLibrary
 			set { rtfLongText.Text = value; }
 		}
 
-		private void MultilineTextDialog_Load(object sender, EventArgs e)
+		private void EulaDialog_Load(object sender, EventArgs e)
 		{
 			// The suffix is appended after the default caption is set, so it must follow that
 			// call.
@@ -212,7 +212,7 @@ namespace BaseLibrary
 			this.Controls.Add(this.rtfLongText);
 			this.Name = "EulaDialog";
 			this.Text = "EulaDialog";
-			this.Load += new System.EventHandler(this.MultilineTextDialog_Load);
+			this.Load += new System.EventHandler(this.EulaDialog_Load);
 			this.ResumeLayout(false);
 
 		}
